@@ -1,0 +1,5 @@
+namespace Cube.UI.Assets.Types;
+
+public sealed class Style
+{
+}

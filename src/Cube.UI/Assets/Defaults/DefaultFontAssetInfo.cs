@@ -1,0 +1,42 @@
+using Cube.Assets;
+using Cube.Assets.Common;
+using Cube.Assets.Providers;
+using Cube.UI.Assets.Types;
+
+using System.Diagnostics.CodeAnalysis;
+
+namespace Cube.UI.Assets.Defaults;
+
+[method: SetsRequiredMembers]
+internal sealed partial record DefaultFontAssetInfo(Font Asset) : AssetInfo, IDefaultAssetInfo<Font>
+{
+    #region
+
+    protected override Type EqualityContract => typeof(DefaultFontAssetInfo);
+
+    public Font Asset { get; private set; } = Asset;
+
+    #endregion
+
+    #region IAssetInfo<Font> members
+
+    public string Extension => ".ttf";
+
+    public string DirectoryName => AssetManager.BasePath;
+
+    public string RelativePath => AssetManager.BasePath;
+
+    public string PathWithoutExtension => AssetManager.BasePath + "/DefaultFont";
+
+    public string FileName => "DefaultFont";
+
+    public bool IsInMemoryOnly => true;
+
+    #endregion
+
+    #region IDefaultAssetInfo<Font> members
+
+    public string DefaultAssetName => FileName;
+
+    #endregion
+}
