@@ -9,7 +9,6 @@ using Cube.Framework.Renderer;
 using Cube.GameSystems.BaseAssets;
 using Cube.Graphics;
 using Cube.UI.Assets;
-using Cube.UI.Assets.Metadata;
 using Cube.UI.Common.Elements;
 using Cube.UI.Elements;
 

@@ -7,14 +7,11 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Cube.UI.Assets.Defaults;
 
-[method: SetsRequiredMembers]
-internal sealed partial record DefaultFontAssetInfo(Font Asset) : AssetInfo, IDefaultAssetInfo<Font>
+internal sealed partial record DefaultFontAssetInfo : AssetInfo, IDefaultAssetInfo<Font>
 {
     #region
 
     protected override Type EqualityContract => typeof(DefaultFontAssetInfo);
-
-    public Font Asset { get; private set; } = Asset;
 
     #endregion
 

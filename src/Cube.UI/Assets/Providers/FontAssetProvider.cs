@@ -8,7 +8,6 @@ using Cube.Core.Maths.Base;
 using Cube.Core.Maths.Pixmap;
 using Cube.Framework.Common.Ui;
 using Cube.GameSystems.BaseAssets;
-using Cube.GameSystems.Configurations;
 using Cube.UI.Assets.Types;
 
 using SkiaSharp;

@@ -6,7 +6,6 @@ using Cube.Core.Maths.Base;
 using Cube.Framework.Renderer;
 using Cube.UI.Common.Constraints;
 using Cube.GameSystems.BaseAssets;
-using Cube.GameSystems.Control;
 using Cube.Graphics.Models.Shapes;
 using Cube.UI.Common.Elements;
 using Cube.UI.Common.Renderers;

@@ -10,7 +10,6 @@ using Cube.UI.Common.Styles;
 using Cube.UI.Common.Texting;
 using Cube.UI.Common.Renderers;
 using Cube.GameSystems.BaseAssets;
-using Cube.GameSystems.Rendering;
 using Cube.Graphics.Models;
 using Cube.Graphics.Models.Shapes;
 
