@@ -218,7 +218,7 @@ public sealed class FontAssetProvider : IAssetProvider<Font>
 		using var image = SKImage.FromBitmap(bitmap);
 		using var data  = image.Encode(SKEncodedImageFormat.Png, 100);
 		using var stream = File.OpenWrite(
-			$"DEBUG_font_{pathWithoutExtension}.png");
+			$"DEBUG_font_{Path.GetFileName(pathWithoutExtension)}.png");
 		data.SaveTo(stream);
 	}
 
