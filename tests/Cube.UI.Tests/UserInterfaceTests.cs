@@ -75,6 +75,14 @@ public class UserInterfaceTests
         Assert.Equal((260f, 70f, new Size(250, 10)), (label.Position.X, label.Position.Y, label.Size));
         Frame(Vector2.Zero);
         Assert.Equal([new Rect(250, 250, 500, 200), new Rect(0, 0, 1000, 500)], _renderer.ScissorAreas);
+
+        // An element without a parent keeps its depth however often it is laid out.
+        var orphan = new LabelElement(null!, label.Shader!, new Text("x"));
+        canvas.Children.Add(orphan);
+        EventBus.Publish(new ViewportResized(_window.Viewport));
+        var depth = orphan.Position.Z;
+        EventBus.Publish(new ViewportResized(_window.Viewport));
+        Assert.Equal(depth, orphan.Position.Z);
     }
 
     [Fact]
@@ -100,6 +108,12 @@ public class UserInterfaceTests
         // '\n' goes back to the label's left, one line lower; '\t' moves on four spaces.
         Assert.Equal(CentreX(left + 4 * space, 'd'), glyphs[3].ModelMatrix.M41, 3);
         Assert.Equal(glyphs[0].ModelMatrix.M42 + font.GetGlyph('A').LineHeight + 5, glyphs[3].ModelMatrix.M42, 3);
+
+        // At another font scale the offset to the quad's centre scales with the quad.
+        label.ElementStyle.SetRulesForState(UiElementState.Default, rules => rules.SetFontScale(2f));
+        Frame(Vector2.Zero);
+        var a = font.GetGlyph('a');
+        Assert.Equal(left + 2f * (a.Offset.X + a.Size.X / 2f), _renderer.Draws.First(draw => draw.PrimitiveType == PrimitiveType.Triangles).ModelMatrix.M41, 3);
     }
 
     [Fact]

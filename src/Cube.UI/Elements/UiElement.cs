@@ -78,7 +78,7 @@ public abstract class UiElement : IUiElement
         var x = Constraints.CalculateX(parentPosition.X, parentSize.Width, width);
         var y = Constraints.CalculateY(parentPosition.Y, parentSize.Height, height);
         
-        ZOrder = (Parent?.ZOrder ?? ZOrder) + 1f;
+        ZOrder = Parent?.ZOrder + 1f ?? ZOrder;
         
         Position = new Vector3(x, y, ZOrder);
         Size = new Size(width, height);

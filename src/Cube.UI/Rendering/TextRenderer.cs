@@ -70,7 +70,7 @@ internal static class TextRenderer
 
 			if (c != ' ')
 			{
-				Vector3 halfSize = glyph.Size / 2f;
+				Vector3 halfSize = glyph.Size * scale / 2f;
 				Vector3 finalPosition = textPosition + glyph.Offset * scale + halfSize;
 
 				Matrix4x4 model = Matrix4x4.CreateScale(glyph.Size * scale) * Matrix4x4.CreateTranslation(finalPosition);
@@ -129,7 +129,7 @@ internal static class TextRenderer
 
 				if (c != ' ')
 				{
-					Vector3 halfSize = glyph.Size / 2f;
+					Vector3 halfSize = glyph.Size * scale / 2f;
 					Vector3 finalPosition = textPosition + glyph.Offset * scale + halfSize;
 
 					Matrix4x4 model = Matrix4x4.CreateScale(glyph.Size * scale) * Matrix4x4.CreateTranslation(finalPosition);
