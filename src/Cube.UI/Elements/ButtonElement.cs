@@ -19,7 +19,7 @@ public sealed class ButtonElement : UiElement<bool>
     public ButtonElement(IUiElement parent, Shader shader, Text text)
             : base(shader, parent, false)
     {
-        _glyphMesh = new QuadMesh(true);
+        _mesh = new QuadMesh(true);
 
         // create a label element as a child of this button
         _labelElement = new LabelElement(this, shader, text)
@@ -106,15 +106,15 @@ public sealed class ButtonElement : UiElement<bool>
         }
 
         base.Render(renderer);
-        var defaultStyle = ElementStyle.GetRulesForState(CurrentState);
-        RectangleRenderer.Render(Size, Position, defaultStyle, _glyphMesh, Shader, renderer);
+        var currentStyle = ElementStyle.GetRulesForState(CurrentState);
+        RectangleRenderer.Render(Size, Position, currentStyle, _mesh, Shader, renderer);
 
         _labelElement.Render(renderer);
     }
 
     #region Private fields
 
-    private readonly QuadMesh _glyphMesh;
+    private readonly QuadMesh _mesh;
     private readonly LabelElement _labelElement;
 
     #endregion

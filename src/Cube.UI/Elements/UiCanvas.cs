@@ -129,13 +129,13 @@ public sealed class UiCanvas : IUiCanvas
     {
         ArgumentNullException.ThrowIfNull(constraints);
 
-        var textInstance = new LabelElement(this, Shader, text);
-        constraints(textInstance.Constraints);
+        var label = new LabelElement(this, Shader, text);
+        constraints(label.Constraints);
 
         _dirty = true;
         UpdateLayout(new Vector3(_viewport.Position, ZOrder), _viewport.Size);
 
-        return textInstance;
+        return label;
     }
 
     /// <summary>

@@ -3,8 +3,6 @@ using Cube.Assets.Common;
 using Cube.Assets.Providers;
 using Cube.UI.Assets.Types;
 
-using System.Diagnostics.CodeAnalysis;
-
 namespace Cube.UI.Assets.Defaults;
 
 internal sealed partial record DefaultFontAssetInfo : AssetInfo, IDefaultAssetInfo<Font>

@@ -13,7 +13,7 @@ namespace Cube.UI.Common.Renderers;
 
 internal static class RectangleRenderer
 {
-    public static void Render(Size size, Vector3 position, IUiStyleRules defaultStyle, IPrimitive mesh, Shader shader, IRenderer renderer)
+    public static void Render(Size size, Vector3 position, IUiStyleRules currentStyleRule, IPrimitive mesh, Shader shader, IRenderer renderer)
     {
         var uniformBuffer = renderer.GetActiveUniformBuffer();
         if (uniformBuffer == null || !uniformBuffer.Name.Equals("Model", StringComparison.OrdinalIgnoreCase))
@@ -33,9 +33,9 @@ internal static class RectangleRenderer
         renderer.SetShaderUniform("v_TexturePartSize", Vector2.Zero);
         renderer.SetShaderUniform("v_MaterialTextureTiling", Vector2.Zero);
 
-        renderer.SetShaderUniform("u_MaterialColor", defaultStyle.BackgroundColor);
-        renderer.SetShaderUniform("u_BorderRadius", defaultStyle.BorderRadius);
-        renderer.BindTexture(defaultStyle.BackgroundImage?.Texture, TextureType.TwoD);
+        renderer.SetShaderUniform("u_MaterialColor", currentStyleRule.BackgroundColor);
+        renderer.SetShaderUniform("u_BorderRadius", currentStyleRule.BorderRadius);
+        renderer.BindTexture(currentStyleRule.BackgroundImage?.Texture, TextureType.TwoD);
 
         renderer.Draw(mesh, PrimitiveType.TriangleStrip);
     }
